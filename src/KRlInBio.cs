@@ -63,7 +63,9 @@ namespace KRlInBioBD
             g_valueB = valueB;
 
             // Only the channel is kept; the wrapper object itself is not stored after this method
-            // returns.
+            // returns. The previous channel, if any, is aborted so a reconnect does not leak it.
+            if (com != null)
+                ((IClientChannel)com).Abort();
             ServiceWrapper<KRlInBioBD.ServiceReference.IKRlInBioWCF> proxy = new ServiceWrapper<KRlInBioBD.ServiceReference.IKRlInBioWCF>(valueA, valueB);
             com = proxy.Channel;
         }
@@ -82,7 +84,7 @@ namespace KRlInBioBD
         public void Dispose()
         {
             // A faulted WCF channel throws on Close, so it has to be aborted instead; a healthy
-            // one is closed gracefully.
+            // one is closed gracefully, and aborted if the close fails on a dropped connection.
             if (com != null)
             {
                 //Preguntar si el canal tiene excepciones
@@ -92,7 +94,18 @@ namespace KRlInBioBD
                 }
                 else
                 {
-                    ((IClientChannel)com).Close();
+                    try
+                    {
+                        ((IClientChannel)com).Close();
+                    }
+                    catch (CommunicationException)
+                    {
+                        ((IClientChannel)com).Abort();
+                    }
+                    catch (TimeoutException)
+                    {
+                        ((IClientChannel)com).Abort();
+                    }
                 }
             }
         }
@@ -373,18 +386,18 @@ namespace KRlInBioBD
             }
             catch (CommunicationException e)
             {
-                // Communication failures and timeouts return 0 with the error text instead of
-                // throwing, so the failure check in InicializaServer (which tests for 1) does not
-                // treat them as a failed login.
+                // Communication failures and timeouts return 1 with the error text instead of
+                // throwing, so the failure check in InicializaServer (which tests for 1) treats
+                // them as a failed login.
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
