@@ -18,7 +18,7 @@ namespace KRlInBioBD
         /// <summary>
         /// Call this first to build the WCF channel that all the other members use.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string servidor, string puerto);
         
         /// <summary>
         /// Its input is kept and replayed automatically whenever the component reconnects.

@@ -28,8 +28,8 @@ namespace KRlInBioBD
         private object g_data_out;
         private string g_Txterror;
 
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_puerto;
         #endregion
 
         #region "  Metodos para inicializar servidor  "
@@ -40,7 +40,7 @@ namespace KRlInBioBD
         {
             // Reconnect reuses the values from the last Set_Appserver call; if Set_Appserver was
             // never called both are null when passed to ServiceWrapper.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             // Login is replayed with the input saved by the last ProgramLogin call, so the new
             // session carries the same credentials; a result of 1 is treated as login failure.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -57,16 +57,16 @@ namespace KRlInBioBD
         /// Must be called before any other member, since every call goes through com, which stays
         /// null until this runs.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string servidor, string puerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = servidor;
+            g_puerto = puerto;
 
             // Only the channel is kept; the wrapper object itself is not stored after this method
             // returns. The previous channel, if any, is aborted so a reconnect does not leak it.
             if (com != null)
                 ((IClientChannel)com).Abort();
-            ServiceWrapper<KRlInBioBD.ServiceReference.IKRlInBioWCF> proxy = new ServiceWrapper<KRlInBioBD.ServiceReference.IKRlInBioWCF>(valueA, valueB);
+            ServiceWrapper<KRlInBioBD.ServiceReference.IKRlInBioWCF> proxy = new ServiceWrapper<KRlInBioBD.ServiceReference.IKRlInBioWCF>(servidor, puerto);
             com = proxy.Channel;
         }
         #endregion

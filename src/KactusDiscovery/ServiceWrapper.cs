@@ -8,18 +8,17 @@ using System.ServiceModel.Description;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Crea el canal WCF hacia net.tcp://{valueA}:{valueB}/{nombre del contrato}: valueA es el
-    /// servidor, valueB su puerto.
+    /// Crea el canal WCF hacia net.tcp://{servidor}:{puerto}/{nombre del contrato}.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string puerto)
         {
             // El contrato exige sesion, y NetTcpBinding la lleva.
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                new EndpointAddress(string.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, typeof(T).Name)));
+                new EndpointAddress(string.Format("net.tcp://{0}:{1}/{2}", servidor, puerto, typeof(T).Name)));
             TiposConocidos.Aplicar(factory.Endpoint);
             Channel = factory.CreateChannel();
         }
