@@ -1,9 +1,4 @@
-using System;
-using Midas;
 using System.Runtime.InteropServices;
-using System;
-using System.ServiceModel;
-using System.Security.Cryptography;
 
 namespace KRlInBioBD
 {

@@ -1,10 +1,6 @@
 using System;
-using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
-using System.Security.Cryptography;
 using KactusDiscovery;
 
 namespace KRlInBioBD
