@@ -62,8 +62,7 @@ namespace KRlInBioBD
             // returns. The previous channel, if any, is aborted so a reconnect does not leak it.
             if (com != null)
                 ((IClientChannel)com).Abort();
-            ServiceWrapper<KRlInBioBD.ServiceReference.IKRlInBioWCF> proxy = new ServiceWrapper<KRlInBioBD.ServiceReference.IKRlInBioWCF>(servidor, puerto);
-            com = proxy.Channel;
+            com = new ServiceWrapper<KRlInBioBD.ServiceReference.IKRlInBioWCF>(servidor, puerto).Channel;
         }
         #endregion
 
@@ -371,8 +370,7 @@ namespace KRlInBioBD
             try
             {
                 g_data_in = p_data_in;
-                object[] pIN = (object[])p_data_in;
-                object[] pOUT; int valor = com.ProgramLogin(pIN, out pOUT, out p_txtError);
+                object[] pOUT; int valor = com.ProgramLogin((object[])p_data_in, out pOUT, out p_txtError);
                 p_data_out = pOUT;
                 return valor;
             }
@@ -495,10 +493,7 @@ namespace KRlInBioBD
         {
             try
             {
-
-
-                object[] pArrProgramaWCF = (object[])pArrPrograma;
-                object[] pDatOUTWCF; com.BuscarPathProgramaArreglo(pArrProgramaWCF, pStParams, pStTipUsua, pStCodUsua, out pDatOUTWCF);
+                object[] pDatOUTWCF; com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDatOUTWCF);
                 pDataOUT = pDatOUTWCF;
             }
             catch (FaultException e)
@@ -523,11 +518,7 @@ namespace KRlInBioBD
         {
             try
             {
-                object[] pDataINWCF = (object[])pDataIN;
-
-                int valor = com.GenerarRMT(pDataINWCF);
-                return valor;
-
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException e)
             {
@@ -551,8 +542,7 @@ namespace KRlInBioBD
         {
             try
             {
-                object[] pDataINWCF = (object[])pDataIN;
-                com.AsignaEmpresa(pDataINWCF);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException e)
             {
@@ -579,8 +569,7 @@ namespace KRlInBioBD
         {
             try
             {
-                object[] pINWCF = (object[])pDataIN;
-                object[] OUTWCF; int valor = com.EjecutarSQL(pINWCF, out OUTWCF, out pStError);
+                object[] OUTWCF; int valor = com.EjecutarSQL((object[])pDataIN, out OUTWCF, out pStError);
                 pDataOUT = OUTWCF;
                 return valor;
             }
@@ -591,16 +580,14 @@ namespace KRlInBioBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object[] pINWCF = (object[])pDataIN;
-                object[] OUTWCF; int valor = com.EjecutarSQL(pINWCF, out OUTWCF, out pStError);
+                object[] OUTWCF; int valor = com.EjecutarSQL((object[])pDataIN, out OUTWCF, out pStError);
                 pDataOUT = OUTWCF;
                 return valor;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object[] pINWCF = (object[])pDataIN;
-                object[] OUTWCF; int valor = com.EjecutarSQL(pINWCF, out OUTWCF, out pStError);
+                object[] OUTWCF; int valor = com.EjecutarSQL((object[])pDataIN, out OUTWCF, out pStError);
                 pDataOUT = OUTWCF;
                 return valor;
             }
