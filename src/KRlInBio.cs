@@ -172,7 +172,7 @@ namespace KRlInBioBD
 
             object[] param;
             // A single non-array value is wrapped, e.g. Params = 5 is sent as new object[] { 5 }.
-            if ((Params is object[]) && !(Params is System.DBNull))
+            if (Params is object[])
                 param = (object[])Params;
             else
             {
